@@ -77,8 +77,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
 
         // Remap position to 0~1
         float x = Mathf.InverseLerp(start, end, targetx);
-        // z is scaled to 0..2, not 0..1; with -25..25, z = 0 gives 1.
-        float z = 2 * Mathf.InverseLerp(start, end, targetz);
+        float z = Mathf.InverseLerp(start, end, targetz);
 
         float cf = ck_rec.GetCurrentValue();
 

@@ -1,0 +1,31 @@
+// Stand-in for Chunity: ChucK's global floats and events in tables. No ChucK runs here.
+using UnityEngine;
+
+public class ChuckMainInstance : MonoBehaviour { }
+
+public class ChuckSubInstance : MonoBehaviour
+{
+    public readonly Dictionary<string, double> floats = new();
+    public readonly List<string> events = new();
+
+    public bool RunFile(string filename, bool fromStreamingAssets)
+    {
+        string path = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", filename);
+        if (!File.Exists(path)) {
+            Console.WriteLine("not found: " + path);
+        }
+        return File.Exists(path);
+    }
+
+    public void SetFloat(string variableName, double value) => floats[variableName] = value;
+    public void BroadcastEvent(string eventName) => events.Add(eventName);
+}
+
+public class ChuckFloatSyncer : MonoBehaviour
+{
+    ChuckSubInstance chuck;
+    string variableName;
+
+    public void SyncFloat(ChuckSubInstance chuck, string variableName) => (this.chuck, this.variableName) = (chuck, variableName);
+    public float GetCurrentValue() => chuck.floats.TryGetValue(variableName, out double value) ? (float)value : 0f;
+}
