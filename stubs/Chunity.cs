@@ -11,10 +11,11 @@ public class ChuckSubInstance : MonoBehaviour
     public bool RunFile(string filename, bool fromStreamingAssets)
     {
         string path = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", filename);
-        if (!File.Exists(path)) {
+        bool found = File.Exists(path);
+        if (!found) {
             Console.WriteLine("not found: " + path);
         }
-        return File.Exists(path);
+        return found;
     }
 
     public void SetFloat(string variableName, double value) => floats[variableName] = value;
