@@ -115,7 +115,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
         }
 
         // While not recording, totalTime keeps the last run's length and timer restarts.
-        if (!pressed) {
+        if (!pressed && timer > 0) {
             // not recording: keep the elapsed time and reset the timer
             totalTime = timer;
             timer = 0;

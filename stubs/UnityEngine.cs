@@ -83,7 +83,7 @@ public static class Shader
 
 public static class Input
 {
-    // Keys pressed down in this frame, set by the host.
+    // Keys down this frame, set by the host.
     public static string[] keysDown = { };
     public static bool GetKeyDown(KeyCode key) => GetKeyDown(key.ToString().ToLower());
     public static bool GetKeyDown(string name) => Array.IndexOf(keysDown, name) >= 0;

@@ -59,6 +59,7 @@ public class SnowSceneTests
         Walk(1, "0 3 0");
         Assert.Equal(0f, totalTime.GetValue(scene.effects));
         Walk(1, "0 3 0 r");
+        Walk(1, "0 3 0");
         Assert.Equal(0.5f, totalTime.GetValue(scene.effects));
     }
 
