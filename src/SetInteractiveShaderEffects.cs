@@ -114,7 +114,6 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
             timer += Time.deltaTime;
         }
 
-        // While not recording, totalTime keeps the last run's length and timer restarts.
         if (!pressed && timer > 0) {
             // not recording: keep the elapsed time and reset the timer
             totalTime = timer;
