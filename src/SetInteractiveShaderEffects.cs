@@ -57,7 +57,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
     bool on = false;
     bool pressed = false;
     bool move = false;
-    int yes;
+    int ghostIndex;
 
     private void Awake()
     {
@@ -126,7 +126,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
     }
 
     void moveGhost(float go) {
-        // Needs at least one recorded point, since playback reads path[yes].
+        // Needs at least one recorded point, since playback reads path[ghostIndex].
         if (Input.GetKeyDown("1") && path.Count > 0)
         {
             move = !move;
@@ -140,13 +140,13 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
         // Ghosts step one recorded point per whole-number change of the synced value.
         if (move && go % 1 == 0 && cur_move != go)
         {
-            cloneContainer.transform.position = new Vector3(path[yes], cloneContainer.transform.position.y, pathz[yes]);
-            GetComponent<ChuckSubInstance>().SetFloat("ghostx", Mathf.InverseLerp(start, end, path[yes]));
-            yes++;
+            cloneContainer.transform.position = new Vector3(path[ghostIndex], cloneContainer.transform.position.y, pathz[ghostIndex]);
+            GetComponent<ChuckSubInstance>().SetFloat("ghostx", Mathf.InverseLerp(start, end, path[ghostIndex]));
+            ghostIndex++;
             cur_move = go;
             // Clamped to the last index, so ghosts hold the final point.
-            if (yes >= path.Count) {
-                yes = path.Count - 1;
+            if (ghostIndex >= path.Count) {
+                ghostIndex = path.Count - 1;
             }
         }
 
