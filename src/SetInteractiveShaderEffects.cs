@@ -125,7 +125,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
 
     }
 
-    void moveGhost(float go) {
+    void moveGhost(float rec) {
         // Needs at least one recorded point, since playback reads path[ghostIndex].
         if (Input.GetKeyDown("1") && path.Count > 0)
         {
@@ -138,12 +138,12 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
         }
 
         // Ghosts step one recorded point per whole-number change of the synced value.
-        if (move && go % 1 == 0 && cur_move != go)
+        if (move && rec % 1 == 0 && cur_move != rec)
         {
             cloneContainer.transform.position = new Vector3(path[ghostIndex], cloneContainer.transform.position.y, pathz[ghostIndex]);
             GetComponent<ChuckSubInstance>().SetFloat("ghostx", Mathf.InverseLerp(start, end, path[ghostIndex]));
             ghostIndex++;
-            cur_move = go;
+            cur_move = rec;
             // Clamped to the last index, so ghosts hold the final point.
             if (ghostIndex >= path.Count) {
                 ghostIndex = path.Count - 1;
