@@ -160,7 +160,7 @@ public class SetInteractiveShaderEffects : MonoBehaviour {
             // Clone i spawns at (-4i, 1, 4i); the fifth sits at (-16, 1, 16).
             GameObject t = Instantiate(duplicates, new Vector3(-4 * i, 1f, 4 * i), duplicates.transform.rotation);
             t.transform.parent = cloneContainer.transform;
-            t.name = "Duplicate" + (i + 1).ToString();
+            t.name = "Duplicate" + (i + 1);
         }
     }
 }
